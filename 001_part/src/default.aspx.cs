@@ -570,16 +570,16 @@ public partial class _Default : System.Web.UI.Page {
             return true;
         }
         // save the request body
-        string postBackData = "cmd = _notify-validate";
+        string postBackData = "cmd=_notify-validate";
         foreach (string item in Request.Form) {
             string encoded = Encode(Request.Form[item]);
             postBackData += String.Format("&{0}={1}", item, encoded);
         }
 
         // get the address to post back to        
-        string address = "https://www.paypal.com/cgi-bin/webscr";
+        string address = settings.PayPalUrl;
         if (ipn.test_ipn) {
-            address = "https://www.sandbox.paypal.com/cgi-bin/webscr";
+            address = settings.PayPalSandboxUrl;
         }
         Trace.Write("Postback Address: " + address);
 
