@@ -123,12 +123,16 @@ public partial class _Default : System.Web.UI.Page {
     /// </summary>
     /// <param name="item">The purchase item.</param>
     /// <param name="count">The purchase quantity.</param>
-    /// <returns>A semi-colon separated list of license keys for the purchase items</returns>
+    /// <returns>A semi-colon separated list of license keys for the purchase items. This will be
+    /// <c>null</c> if the purchase processing has been cancelled by a custom module.</returns>
     private string GenerateLicenseKeys(PurchaseItem item, int count) { 
         string allKeys = "";
         lock (settings) {
             EncryptedLicenseProvider provider = new EncryptedLicenseProvider();
             string productInfo = GetProductInfo(item, count);
+            if (productInfo == null) {
+                return null;
+            }
             ushort serialNo = GetNextSerialNo(item);
             for (int i = 0; i < count; i++) {
                 if (i > 0) {
@@ -211,6 +215,11 @@ public partial class _Default : System.Web.UI.Page {
         // include license key in email text if required
         if (actualItem.LicensePassword != null) {
             string keys = GenerateLicenseKeys(actualItem, quantity);
+            if (keys == null) {
+                // cancelled by a custom module: no keys and no email for this item
+                log.WriteEndElement();
+                return;
+            }
             log.WriteElementString("LicenseKeys", keys);
             keys = keys.Replace(";", "<br/>");
             emailText = emailText.Replace("[keys]", keys);
@@ -394,6 +403,7 @@ public partial class _Default : System.Web.UI.Page {
         response.IsBodyHtml = true;
         response.Body = emailText;
         SendEmail(response);
+        response.Dispose();
     }
 
     /// <summary>
@@ -460,6 +470,7 @@ public partial class _Default : System.Web.UI.Page {
         }
         smtp.DeliveryMethod = SmtpDeliveryMethod.Network;
         smtp.Send(message);
+        smtp.Dispose();
     }
 
     private bool OpenLog() {

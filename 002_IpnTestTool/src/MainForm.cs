@@ -174,12 +174,13 @@ namespace IpnTestTool
                 // The property grid does not see changes made in code, so it has to be refreshed.
                 _grid.Refresh();
             }
+            WebClient client = null;
             try
             {
                 // Create a new WebClient instance.
                 Application.DoEvents();
                 this.Cursor = Cursors.WaitCursor;
-                WebClient client = new WebClient();
+                client = new WebClient();
 
                 // set the content type
                 client.Headers.Add("Content-Type", "application/x-www-form-urlencoded");
@@ -198,7 +199,7 @@ namespace IpnTestTool
 
                 Encoding.UTF8.GetString(resp);
 
-                // Success is reported whenever the upload throws, whatever the response body
+                // Success is reported whenever the upload does not throw, whatever the response body
                 // holds.
                 System.Windows.Forms.MessageBox.Show("Data Posted Successfully",
                                                     "Post Successful",
@@ -219,6 +220,8 @@ namespace IpnTestTool
                 // Restored in finally so that a failed post does not leave the wait cursor
                 // showing.
                 this.Cursor = Cursors.Default;
+                if (client != null)
+                    client.Dispose();
             }
         }
 

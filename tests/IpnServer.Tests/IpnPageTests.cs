@@ -185,11 +185,12 @@ namespace IpnServer.Tests
             Assert.Equal(provider.GenerateKey(7, "custom-secret", "Licensed to jo@example.org", false, TextEncoding.Base32, (ushort)serial),
                 _site.Log(txnId).Root.Element("PurchaseItem").Element("LicenseKeys").Value);
 
-            // with more than one the module cancels: the keys are made from no product info
+            // with more than one the module cancels: no keys, no serial numbers used, no mail to the customer
             txnId = NewTxnId();
-            SiteFixture.Deliver(WebAccept(txnId, "item_number=CUSTOM", "item_name=Custom Widget", "mc_gross=20.00", "quantity=2"));
-            Assert.Equal(provider.GenerateKey(7, "custom-secret", null, false, TextEncoding.Base32, (ushort)(serial + 1)),
-                Keys(_site.Log(txnId).Root.Element("PurchaseItem"))[0]);
+            List<Mail> mails = MailsFrom(() => SiteFixture.Deliver(WebAccept(txnId, "item_number=CUSTOM", "item_name=Custom Widget", "mc_gross=20.00", "quantity=2")));
+            Assert.Null(_site.Log(txnId).Root.Element("PurchaseItem").Element("LicenseKeys"));
+            Assert.Equal(serial + 1, _site.Serial("CUSTOM"));
+            Assert.DoesNotContain(mails, m => m.To == "jo@example.org");
         }
     }
 }
