@@ -385,8 +385,7 @@ public partial class _Default : System.Web.UI.Page {
     /// </summary>
     private void SendCustomerErrorEmail() {
         Trace.Write("SendCustomerErrorEmail");
-        string emailText;
-        emailText = emailText = GetEmailText("CustomerError.htm");
+        string emailText = GetEmailText("CustomerError.htm");
         emailText = emailText.Replace("[txn_id]", ipn.txn_id);
         emailText = emailText.Replace("[payer_email]", ipn.payer_email);
 
@@ -669,16 +668,16 @@ public partial class _Default : System.Web.UI.Page {
                   if (VerifyPost()) {
                     ProcessPayment();
                   }
-                } catch (Exception ex2) {
+                } catch (Exception ex) {
                     SetError(string.Format("Unhandled Exception: {0}\nMessage: {1}\nStack Trace:\n{2}",
-                        ex2.GetType().Name, ex2.Message, ex2.StackTrace));
+                        ex.GetType().Name, ex.Message, ex.StackTrace));
                 } finally {
                     CloseLog(); 
                 }
             }
-        } catch (Exception ex3) {
+        } catch (Exception ex) {
             error = string.Format("Unhandled Exception: {0}\nMessage: {1}\nStack Trace:\n{2}",
-                        ex3.GetType().Name, ex3.Message, ex3.StackTrace);
+                        ex.GetType().Name, ex.Message, ex.StackTrace);
             Trace.Warn(error);
         }
 
