@@ -133,7 +133,7 @@ namespace IpnTestTool
         /// </summary>
         [Category("Payment")]
         [Description("The amount of tax paid on this item")]
-        [DefaultValue((typeof(decimal)), "0.00")]
+        [DefaultValue(typeof(decimal), "0.00")]
         [TypeConverter(typeof(IpnDecimalConverter))]
         public decimal tax
         {

@@ -195,9 +195,7 @@ namespace IpnTestTool
                     data = calculatedKey;
                 }
                 // post the data to the server
-                byte[] resp = client.UploadData(ipnData.server_url, "POST", data);
-
-                Encoding.UTF8.GetString(resp);
+                client.UploadData(ipnData.server_url, "POST", data);
 
                 // Success is reported whenever the upload does not throw, whatever the response body
                 // holds.
