@@ -11,7 +11,7 @@ using Microsoft.CSharp;
 namespace IpnServer.Tests
 {
     /// <summary>
-    /// A scratch copy of the site, started with 001_part/site.sh as the README does, with a site
+    /// A scratch copy of the site, started with IpnServer/site.sh as the README does, with a site
     /// owner's custom module for the item CUSTOM
     /// </summary>
     public class SiteFixture : IDisposable
@@ -32,11 +32,11 @@ public class CustomModule : ICustomGenerator {
         public SiteFixture()
         {
             _repo = AppDomain.CurrentDomain.BaseDirectory;
-            while (!Directory.Exists(Path.Combine(_repo, "001_part")))
+            while (!Directory.Exists(Path.Combine(_repo, "IpnServer")))
                 _repo = Path.GetDirectoryName(_repo);
             _scratch = Path.Combine(Path.GetTempPath(), "ipn-site-" + Guid.NewGuid().ToString("N"));
             Site = Path.Combine(_scratch, "site");
-            string source = Path.Combine(_repo, "001_part", "src");
+            string source = Path.Combine(_repo, "IpnServer", "src");
             foreach (string file in Directory.GetFiles(source, "*", SearchOption.AllDirectories))
             {
                 string relative = file.Substring(source.Length + 1);
@@ -72,7 +72,7 @@ public class CustomModule : ICustomGenerator {
         private void SiteCommand(string command)
         {
             Process process = Process.Start("bash", string.Format("\"{0}\" {1} \"{2}\"",
-                Path.Combine(_repo, "001_part", "site.sh"), command, Site));
+                Path.Combine(_repo, "IpnServer", "site.sh"), command, Site));
             process.WaitForExit();
             Assert(process.ExitCode == 0, "site.sh " + command + " failed");
         }

@@ -2,7 +2,7 @@
 # Starts or stops the IPN server at http://127.0.0.1:8080/default.aspx: nginx in front of
 # fastcgi-mono-server4 (port 9000), with the mail server (aiosmtpd, port 2525) and the PayPal
 # stand-in (stubs/paypal.py, port 8081), all on 127.0.0.1.
-#   site.sh start [SITE_DIR]   builds and serves 001_part/src, or serves SITE_DIR as it is
+#   site.sh start [SITE_DIR]   builds and serves IpnServer/src, or serves SITE_DIR as it is
 #   site.sh stop [SITE_DIR]    stops all that start started
 # Process ids, logs and the mail received (maildir run/mail/new) are kept in run/ beside SITE_DIR.
 set -e
